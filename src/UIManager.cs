@@ -75,9 +75,9 @@ public class UIManager : MonoBehaviour
 
     private void UpdateRound()
     {
-        // The countdown shows only in the CACULATE status. lostTime is cast to int, which
-        // truncates, so 4.7 seconds shows as 4.
-        if (GameManager.Ins.status == GameStatus.CACULATE)
+        // The countdown to the next wave shows only in the Ready status. lostTime is cast to int,
+        // which truncates, so 4.7 seconds shows as 4.
+        if (GameManager.Ins.status == GameManager.Status.Ready)
         {
             this.roundTime.enabled = true;
             this.roundTime.text = "下波倒计时:" + ((int)GameManager.Ins.lostTime).ToString();
