@@ -15,7 +15,7 @@ namespace Tests
             Open();
             GameManager game = GameManager.Ins;
             var seen = new List<(GameManager.Status, int)> { (game.status, game.round) };
-            while (game.running)
+            for (int frame = 0; frame < 2000 && game.running; frame++)
             {
                 s.Frames(1);
                 if (!seen.Last().Equals((game.status, game.round))) seen.Add((game.status, game.round));
