@@ -66,7 +66,6 @@ public class CameraMove : MonoBehaviour
 
     void HandleTouchMove()
     {
-        isMoving = false;
         // Only a single touch pans; with two or more fingers the camera stays where it is.
         if (Input.touchCount == 1)
         {

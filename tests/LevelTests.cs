@@ -273,6 +273,11 @@ namespace Tests
             s.Frames(1);
             s.Click(2.5f, 0.5f);
             Assert.True(TowerManager.Ins.HasTile(new Vector3Int(2, 0, 0)));
+
+            Input.SetMouseButton(1, false, true);
+            s.Frames(1);
+            s.Click(3.5f, 0.5f);
+            Assert.False(TowerManager.Ins.HasTile(new Vector3Int(3, 0, 0)));
         }
 
         [Fact]
