@@ -82,7 +82,7 @@ public class EnemyManager : MonoBehaviour
 
     public void RandCreate(int num)
     {
-        // Offsets are the full bounds size plus 0.1, and the sum is halved at LocalToCell.
+        // Offsets are the full bounds size plus 0.1, and only the offset is halved at LocalToCell.
         // Example: size 10x8 and center 0 with i == 0 gives (randX, 8.1), which halves to
         // (randX/2, 4.05), just above the top edge.
         Vector3 v3 = GameManager.Ins.tilemap.cellBounds.size;
@@ -114,7 +114,7 @@ public class EnemyManager : MonoBehaviour
                 dv3 += new Vector3(-s.x, randY, 0);
             }
 
-            Vector3Int i3V = GameManager.Ins.tilemap.LocalToCell(dv3 / 2);
+            Vector3Int i3V = GameManager.Ins.tilemap.LocalToCell((dv3 + v32) / 2);
             // An occupied cell ends the whole call, so the sides after it get no enemy in this
             // wave.
             if (TowerManager.Ins.HasTile(i3V))

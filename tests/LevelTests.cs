@@ -38,6 +38,20 @@ namespace Tests
             Assert.All(EnemyManager.Ins.list, enemy => Assert.False(area.HasTile(area.WorldToCell(enemy.transform.position))));
             s.Frames(50);
             Assert.Equal(8, EnemyManager.Ins.list.Count);
+
+            // An area whose centre is off the origin still gets its enemies just past its edges.
+            for (int x = 6; x < 18; x++)
+                for (int y = -4; y < 4; y++)
+                    area.SetTile(new Vector3Int(x, y, 0), s.assets.tile);
+            BoundsInt bounds = area.cellBounds;
+            EnemyManager.Ins.RandCreate(4);
+            Assert.All(EnemyManager.Ins.list.Skip(8), enemy =>
+            {
+                Vector3Int cell = area.WorldToCell(enemy.transform.position);
+                Assert.False(area.HasTile(cell));
+                Assert.InRange(cell.x, bounds.position.x - 1, bounds.position.x + bounds.size.x);
+                Assert.InRange(cell.y, bounds.position.y - 1, bounds.position.y + bounds.size.y);
+            });
         }
 
         [Fact]
