@@ -1,4 +1,5 @@
 // Job 13: each tower kind against enemies standing out of the core's range.
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -46,10 +47,23 @@ namespace Tests
         {
             Build(s.assets.multiple, 4, 2);
             Enemy second = Spawn(4, 0), nearest = Spawn(5, 1), third = Spawn(6, 0);
-            s.Frames(70);
+            var fired = new HashSet<BulletItem>();
+            for (int i = 0; i < 70; i++)
+            {
+                s.Frames(1);
+                fired.UnionWith(Object.FindObjectsOfType<BulletItem>());
+            }
             Assert.True(nearest.life < 1000);
             Assert.True(second.life < 1000);
             Assert.Equal(1000, third.life);
+            // Two volleys of two in 1.4 s at one volley each 0.5 s.
+            Assert.Equal(4, fired.Count);
+
+            // Out of range, the old locks draw no more shots.
+            foreach (Enemy enemy in new[] { second, nearest, third })
+                enemy.transform.position += new Vector3(0, -3, 0);
+            s.Frames(100);
+            Assert.Empty(Object.FindObjectsOfType<BulletItem>());
         }
 
         [Fact]

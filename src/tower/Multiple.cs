@@ -2,7 +2,7 @@
  * Each frame, locks up to atkCount of the nearest enemies inside atkRange. When the timer reaches
  * atkSpeed, it fires one homing bullet at each locked enemy. atkCount is read from config every
  * frame, so any other value set on the field is replaced. Point's Update also runs through
- * base.Update and shares lastFireTime with this class.
+ * base.Update; its single lock is cleared after it, so only this class's timer fires.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -25,7 +25,7 @@ namespace tower
 
         public int atkCountConfig;
         /// <summary>
-        /// Holds the enemies from the latest scan that found at least one in range.
+        /// Holds the enemies in range from the latest scan.
         /// </summary>
         List<GameObject> lockEnemys = new List<GameObject>();
         // Start is called before the first frame update
@@ -39,6 +39,7 @@ namespace tower
         {
 
             base.Update();
+            lockEnemy = null;
             atkCount = config.atkCount;
             SearchEnemy();
             if (lockEnemys.Count > 0)
@@ -57,6 +58,7 @@ namespace tower
         }
         protected override void SearchEnemy()
         {
+            lockEnemys.Clear();
             List<Enemy> enemyList = EnemyManager.Ins.list;
             if (enemyList.Count == 0)
             {
@@ -79,9 +81,8 @@ namespace tower
                 });
             });
             enemys.Sort(delegate (MultipleEnemyItem itemA, MultipleEnemyItem itemB) {
-                // Sorts nearest first; the comparer never returns 0, so the order of equal
-                // distances is not fixed.
-                return itemA.magnitude > itemB.magnitude ? 1 : -1;
+                // Sorts nearest first; the order of equal distances is not fixed.
+                return itemA.magnitude.CompareTo(itemB.magnitude);
             });
             if (enemys.Count == 0)
             {
@@ -91,9 +92,6 @@ namespace tower
             // With atkCount 2 and five enemies in range, the two nearest are taken; with only one
             // in range, just that one.
             List<MultipleEnemyItem> list = enemys.GetRange(0, Mathf.Min(this.atkCount, enemys.Count));
-            // Reached only when some enemy is in range, so an empty scan leaves the previous locks
-            // in place.
-            lockEnemys.Clear();
             for (int i = 0; i < list.Count; i++)
             {
                 lockEnemys.Add(list[i].enemy.gameObject);
