@@ -33,6 +33,8 @@ public class AttrBuff : MonoBehaviour
 
     void OnDestroy()
     {
+        // A buff removed before its Start added nothing, so it takes nothing away.
+        if (tower is null) return;
         tower.attrs.lifeMaxPer -= this.attrs.lifeMaxPer;
         tower.attrs.moveSpeedPer -= this.attrs.moveSpeedPer;
         tower.attrs.defPer -= this.attrs.defPer;

@@ -85,6 +85,16 @@ namespace Tests
             s.Frames(60);
             Assert.Equal(0.5f, enemy.attrs.moveSpeed);
             Assert.Equal(0.5f, enemy.aILerp.speed);
+
+            // A bullet kills an enemy in the frame the next scan slows it.
+            while (Time.frameCount % 60 != 58) s.Frames(1);
+            Enemy dying = Spawn(5, 1, 1);
+            BulletItem bullet = Object.Instantiate(enemy.bullet);
+            bullet.muBiao = dying.gameObject;
+            bullet.follow = true;
+            bullet.transform.position = dying.transform.position + new Vector3(0.15f, 0, 0);
+            s.Frames(2);
+            Assert.True(dying == null);
         }
     }
 }
