@@ -67,7 +67,7 @@ public class BulletItem : MonoBehaviour
         Destroy(gameObject, 0.01f);
     }
 
-    Vector3 RandomOffect(float maxOffset)
+    Vector3 RandomOffset(float maxOffset)
     {
         return new Vector3(Random.Range(-maxOffset, maxOffset), Random.Range(-maxOffset, maxOffset), Random.Range(-maxOffset, maxOffset));
     }

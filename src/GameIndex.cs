@@ -30,9 +30,9 @@ public class GameIndex : MonoBehaviour
         SceneMgr.Ins.SetLevelConfig(moreConfig);
     }
 
-    public void LoadScene(string neme)
+    public void LoadScene(string name)
     {
-        SceneMgr.Ins.LoadScene(neme);
+        SceneMgr.Ins.LoadScene(name);
     }
 
     public void SwitchLevelPanel()

@@ -11,11 +11,11 @@ public class GroupBulletItem : BulletItem
     public float range;
     protected override void Hit()
     {
-        GroupHti();
+        GroupHit();
         Destroy(gameObject, 0.01f);
     }
 
-    private void GroupHti() {
+    private void GroupHit() {
         Debug.Log("群攻");
         Mob enemy = muBiao.GetComponent<Mob>();
         // Targets are gathered before any damage is dealt, which keeps SetLife calls out of the

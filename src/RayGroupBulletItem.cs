@@ -22,7 +22,7 @@ public class RayGroupBulletItem : BulletItem
 
     private void FixedUpdate()
     {
-        GroupHti();
+        GroupHit();
     }
 
     // 向目标发射
@@ -51,7 +51,7 @@ public class RayGroupBulletItem : BulletItem
         enemy.SetLife(-atk);
     }
 
-    private void GroupHti() {
+    private void GroupHit() {
         List<Enemy> atkList = new List<Enemy>();
         EnemyManager.Ins.list.ForEach((Enemy _enemy) => {
             if (Util.Magnitude(_enemy.transform.position, atkPoint.position) <= range)
