@@ -87,7 +87,7 @@ public class Enemy : Mob
 
             lockEnemy = tower;
             dst = d;
-        };
+        }
     }
 
     //攻击

@@ -27,7 +27,7 @@ public class LevelSelectPanel : MonoBehaviour
         {
             LevelConfig config = levelConfigs[index];
             LevelSelectButton levelButton = Instantiate(button, buttonBox);
-            levelButton.SetConfig(config); ;
+            levelButton.SetConfig(config);
             // SetId must follow SetConfig, because it reads config and rewrites the title
             // SetConfig set.
             levelButton.SetId(index + 1);

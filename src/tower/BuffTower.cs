@@ -84,7 +84,7 @@ namespace tower
                 
                 if(!targets.Contains(tower))
                     this.AddBuff(tower);
-            };
+            }
         }
         protected virtual void AddBuff(GameObject tower)
         {

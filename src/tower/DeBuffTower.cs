@@ -15,7 +15,7 @@ namespace tower
         {
             EnemyManager.Ins.list.ForEach(delegate (Enemy enemy)
             {
-                GameObject tower = enemy.gameObject; ;
+                GameObject tower = enemy.gameObject;
 
                 // Returning inside the ForEach lambda skips only this enemy, not the rest of the
                 // scan.
