@@ -20,7 +20,7 @@ public class AudioManager : MonoBehaviour
 
         // This also runs on a duplicate that is being destroyed. A missing key reads as 0, so
         // sound starts unmuted.
-        isMute = PlayerPrefs.GetInt("isMute") == 0 ? false : true;
+        isMute = PlayerPrefs.GetInt("isMute") != 0;
     }
 
     public void ToggleMute()

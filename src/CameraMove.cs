@@ -79,7 +79,7 @@ public class CameraMove : MonoBehaviour
             // start. Stationary frames leave the camera where the last Moved frame put it.
             if (touch.phase == TouchPhase.Moved)
             {
-                Vector3 pos = (Vector3)touch.position;
+                Vector3 pos = touch.position;
 
                 Vector3 p = dragStartPos;
 

@@ -66,7 +66,6 @@ public class Emitter
         // Registering the same delegate twice under one name overwrites this entry. Off then
         // removes only the latest wrapper, and the earlier one keeps firing.
         wrapperMap[Tuple.Create<string, Delegate>(eventName, callback)] = _cb;
-        callback = new Action<T>(callback);
         List<Action<object>> eventList;
         if (eventMap.TryGetValue(eventName, out eventList))
         {

@@ -4,6 +4,7 @@
  * interval. Buff towers are never chosen, and wall towers only while GameManager reports the
  * target unreachable. On death it leaves EnemyManager's list and gives the player one grade point.
  */
+using System.Collections.Generic;
 using UnityEngine;
 using Pathfinding;
 
@@ -59,7 +60,7 @@ public class Enemy : Mob
         {
             return;
         }
-        System.Collections.Generic.Dictionary<string, GameObject> map = TowerManager.Ins.mapGameObject;
+        Dictionary<string, GameObject> map = TowerManager.Ins.mapGameObject;
         if (map.Count == 0)
         {
             return;

@@ -72,7 +72,7 @@ public class GameManager : MonoBehaviour
                 UpdateStatus();
             }
         }
-        if ((Time.frameCount % 30 == 0))
+        if (Time.frameCount % 30 == 0)
         {
             // Rescans the whole A* graph every 30 frames, about twice a second at 60 fps, so grid
             // changes reach enemy paths with up to that delay.

@@ -81,7 +81,7 @@ public class TextButton : MonoBehaviour
     /// <summary>
     /// Wraps a plain Action in a TriggerEvent entry for the given pointer event.
     /// </summary>
-    private void AddListener(EventTriggerType eventID, Action<UnityEngine.EventSystems.BaseEventData> callback)
+    private void AddListener(EventTriggerType eventID, Action<BaseEventData> callback)
     {
         EventTrigger.Entry entry = new EventTrigger.Entry();
         entry.eventID = eventID;

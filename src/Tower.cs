@@ -30,7 +30,7 @@ public class Tower : Mob
         {
             // Diameter is 2 * atkRange, divided by the tower's x scale. Example: atkRange 3 on a
             // tower scaled 2 gives a local scale of 3.
-            rangeImage.transform.localScale = new Vector3(1, 1, 1) * attrs.atkRange * 2 / transform.localScale.x;
+            rangeImage.transform.localScale = Vector3.one * attrs.atkRange * 2 / transform.localScale.x;
             rangeImage.gameObject.SetActive(TowerManager.Ins.GetActiveTower() == this);
         }
     }
