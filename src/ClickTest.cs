@@ -34,12 +34,12 @@ public class ClickTest : MonoBehaviour
             return;
         }
         Vector3 v3 = tilemap.GetCellCenterWorld(pos);
-        GameObject t1 = Instantiate(gameObjectTile);
-        t1.transform.SetParent(tilemap.transform);
-        t1.transform.position = v3;
+        GameObject tile = Instantiate(gameObjectTile);
+        tile.transform.SetParent(tilemap.transform);
+        tile.transform.position = v3;
         // The key is Vector3Int.ToString, for example "(2, -1, 0)". HasTile must build its keys
         // the same way, and because occupied cells return early, Add never sees a duplicate key.
-        mapGameObject.Add(pos.ToString(), t1);
+        mapGameObject.Add(pos.ToString(), tile);
     }
 
     public bool HasTile(Vector3Int v3i)

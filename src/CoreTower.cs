@@ -47,9 +47,9 @@ public class CoreTower : Tower
 
         list.ForEach(value =>
         {
-            Vector2 v2 = value.transform.position;
-            Vector2 v2_1 = this.transform.position;
-            float d = (v2 - v2_1).magnitude;
+            Vector2 enemyPos = value.transform.position;
+            Vector2 towerPos = this.transform.position;
+            float d = (enemyPos - towerPos).magnitude;
             if (d >= dst)
             {
                 return;

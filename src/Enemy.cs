@@ -74,9 +74,9 @@ public class Enemy : Mob
         {
             GameObject tower = pair.Value;
             if (tower.tag == "BuffTower") continue;
-            Vector2 v2 = tower.transform.position;
-            Vector2 v2_1 = this.transform.position;
-            float d = (v2 - v2_1).magnitude;
+            Vector2 towerPos = tower.transform.position;
+            Vector2 enemyPos = this.transform.position;
+            float d = (towerPos - enemyPos).magnitude;
             if (d >= dst)
             {
                 continue;
@@ -119,8 +119,8 @@ public class Enemy : Mob
         {
 
             Vector2 f = Time.deltaTime * tar.normalized * 1f;
-            Vector2 v2 = (Vector2)transform.position + f;
-            _rigidbody2D.MovePosition(v2);
+            Vector2 nextPos = (Vector2)transform.position + f;
+            _rigidbody2D.MovePosition(nextPos);
             while (f.magnitude > Vector2.Distance(transform.position, path.vectorPath[nextP]))
             {
                 nextP++;

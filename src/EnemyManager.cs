@@ -85,16 +85,16 @@ public class EnemyManager : MonoBehaviour
         // Offsets are the full bounds size plus 0.1, and only the offset is halved at LocalToCell.
         // Example: size 10x8 and center 0 with i == 0 gives (randX, 8.1), which halves to
         // (randX/2, 4.05), just above the top edge.
-        Vector3 v3 = GameManager.Ins.tilemap.cellBounds.size;
-        Vector3 v32 = GameManager.Ins.tilemap.cellBounds.center;
-        print(v3 + "_" + v32);
-        Vector3 s = v3 + new Vector3(0.1f, 0.1f, 0);
+        Vector3 size = GameManager.Ins.tilemap.cellBounds.size;
+        Vector3 center = GameManager.Ins.tilemap.cellBounds.center;
+        print(size + "_" + center);
+        Vector3 s = size + new Vector3(0.1f, 0.1f, 0);
         for (int i = 0; i < num; i++)
         {
             float randX = Random.Range(-s.x, s.x);
             float randY = Random.Range(-s.y, s.y);
 
-            Vector3 dv3 = v32;
+            Vector3 dv3 = center;
             // Indices 0 to 3 pick top, bottom, right and left. With num above 4, the extra
             // iterations keep dv3 at the bounds center.
             if (i == 0)
@@ -114,14 +114,14 @@ public class EnemyManager : MonoBehaviour
                 dv3 += new Vector3(-s.x, randY, 0);
             }
 
-            Vector3Int i3V = GameManager.Ins.tilemap.LocalToCell((dv3 + v32) / 2);
+            Vector3Int v3i = GameManager.Ins.tilemap.LocalToCell((dv3 + center) / 2);
             // An occupied cell ends the whole call, so the sides after it get no enemy in this
             // wave.
-            if (TowerManager.Ins.HasTile(i3V))
+            if (TowerManager.Ins.HasTile(v3i))
             {
                 return;
             }
-            Add(i3V);
+            Add(v3i);
 
         }
     }

@@ -214,8 +214,8 @@ public class UIManager : MonoBehaviour
 
     public void Tips(string content)
     {
-        GameObject tipi = GameObject.Instantiate(tipPanel, canvas.transform);
-        TipsPanel panel = tipi.GetComponent<TipsPanel>();
+        GameObject tipObject = GameObject.Instantiate(tipPanel, canvas.transform);
+        TipsPanel panel = tipObject.GetComponent<TipsPanel>();
         // The new tip goes in the slot equal to the current count, so tips stack in the order they
         // arrive.
         panel.SetTopPosition(this.tips.Count);
